@@ -106,6 +106,28 @@ namespace CMail
                    break;
 
                 case "M": // Send a MMS Only
+                    if (body == null) // Blank message when no "-body" switch was sent, as for SMS
+                    {
+                        body = "";
+                    }
+
+                    if (recipient != null) // Detect the receipient
+                    {
+                        EmailMessage mms = new EmailMessage(); // MMS goes out as a message through a messaging account
+                        mms.To.Add(new Recipient(recipient));
+                        mms.BodyText = body;
+                        foreach (string att in attachments) // Attach every "-att" file
+                        {
+                            mms.Attachments.Add(new Attachment(att));
+                        }
+                        mms.Send(eAccount ?? "MMS"); // Account from "-email", otherwise the phone's MMS account
+                    }
+                    else // Otherwise error out.
+                    {
+                        Console.WriteLine("Error...No Recipient...Exiting");
+                        return;
+                    }
+
                     break;
                     
 

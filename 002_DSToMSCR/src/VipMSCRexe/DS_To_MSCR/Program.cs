@@ -18,11 +18,11 @@ namespace VipMSCRexe
 			{
 				ConfigSetting.LoadConfig();
 
-				string tempPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+				string tempPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-				string appName = System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase;
+				string appName = System.Reflection.Assembly.GetExecutingAssembly().Location;
 
-				appName = appName.Replace(tempPath + "\\", "");
+				appName = appName.Replace(tempPath + Path.DirectorySeparatorChar, "");
 				
 				// Remove .exe
 				if (appName.ToLower().Substring(appName.Length - 4).Equals(".exe"))
