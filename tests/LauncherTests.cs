@@ -38,6 +38,16 @@ public class LauncherTests : IDisposable
     }
 
     [Fact]
+    public void InterpreterSlowToStartStillReadsTheCommandFile()
+    {
+        string mortScript = Path.Combine(dir, "MortScript.exe");
+        File.WriteAllText(mortScript, "#!/bin/sh\nsleep 2\ncat \"$1\"\n");
+        System.Diagnostics.Process.Start("chmod", "+x \"" + mortScript + "\"").WaitForExit();
+        Assert.Equal("CallScript(\"" + dir + "/Hello.mscr\", \"one\", \"\")", Launch("one"));
+        Assert.Single(Directory.GetFiles(tmp));
+    }
+
+    [Fact]
     public void MortScriptPathThatIsGoneIsSearchedAgain()
     {
         File.WriteAllText(Config, "<configuration><VipMSCRexe>" + Setting("MortScriptPath", tmp + "/MortScript.exe")

@@ -162,7 +162,7 @@ namespace VipMSCRexe
 			try
 			{
 				shell = Process.Start(app, Convert.ToChar('"') + args + Convert.ToChar('"'));
-				shell.WaitForExit(1000);
+				shell.WaitForExit();
 			}
 			catch (Exception ex)
 			{
