@@ -23,19 +23,19 @@ namespace VipMSCRexe
 		{
 			try
 			{
-				string tmpFilte = Path.GetTempFileName();
+				string tmpFile = Path.GetTempFileName();
 
-				if (File.Exists(tmpFilte))
+				if (File.Exists(tmpFile))
 				{
-					File.Delete(tmpFilte);
+					File.Delete(tmpFile);
 				}
 
 				if (unique)
 				{
-					return tmpFilte.Replace("tmp", extention);
+					return tmpFile.Replace("tmp", extention);
 				}
 
-				return Path.Combine(Path.GetDirectoryName(tmpFilte), Assembly.GetExecutingAssembly().GetName().Name + "." + extention);
+				return Path.Combine(Path.GetDirectoryName(tmpFile), Assembly.GetExecutingAssembly().GetName().Name + "." + extention);
 			}
 			catch
 			{
@@ -47,13 +47,13 @@ namespace VipMSCRexe
 		{
 			try
 			{
-				string tmpFilte = GetTempFile("config", false);
+				string tmpFile = GetTempFile("config", false);
 				StreamWriter sr;
-				if (File.Exists(tmpFilte))
-					File.Delete(tmpFilte);
-				if (File.Exists(tmpFilte) == false)
+				if (File.Exists(tmpFile))
+					File.Delete(tmpFile);
+				if (File.Exists(tmpFile) == false)
 				{
-					sr = File.CreateText(tmpFilte);
+					sr = File.CreateText(tmpFile);
 					sr.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
 					sr.WriteLine("<configuration>");
 					sr.WriteLine("   <" + AppName + ">");
@@ -82,20 +82,20 @@ namespace VipMSCRexe
 			// Loadding default Settings First
 			// Then attepting to load user settings
 
-			string tmpFilte = GetTempFile("config", false);
+			string tmpFile = GetTempFile("config", false);
 			VipAppSettings = new NameValueCollection();
 			VipAppSettings.Add("Demo", "Demo");
 
 			try
 			{
-				if (File.Exists(tmpFilte) ==false)
+				if (File.Exists(tmpFile) ==false)
 				{
 					VipAppSettings = new NameValueCollection();
 					setValue("Demo", "DemoTest");
 				}
 
 				XmlDocument doc = new XmlDocument();
-				doc.Load(tmpFilte);
+				doc.Load(tmpFile);
 
 				XmlNodeList colNodes = doc.GetElementsByTagName(AppName);
 
@@ -111,9 +111,9 @@ namespace VipMSCRexe
 			}
 			catch (Exception)
 			{
-				if (File.Exists(tmpFilte))
+				if (File.Exists(tmpFile))
 				{
-					File.Delete(tmpFilte);
+					File.Delete(tmpFile);
 				}
 
 				if (VipAppSettings.Count > 0)
@@ -125,22 +125,22 @@ namespace VipMSCRexe
 			}
 		}
 
-		static public string getValue(string inCat)
+		static public string getValue(string inKey)
 		{
-			return VipAppSettings[inCat];
+			return VipAppSettings[inKey];
 		}
 
-		static public void setValue(string inCat, string inRing)
+		static public void setValue(string inKey, string inValue)
 		{
 			foreach (string key in VipAppSettings.AllKeys)
 			{
-				if (key.ToLower().Equals(inCat.ToLower()))
+				if (key.ToLower().Equals(inKey.ToLower()))
 				{
-					VipAppSettings.Remove(inCat.ToLower());
+					VipAppSettings.Remove(inKey.ToLower());
 				}
 			}
 
-			VipAppSettings.Add(inCat, inRing);
+			VipAppSettings.Add(inKey, inValue);
 			SaveConfig();
 		}
 

@@ -18,11 +18,11 @@ namespace VipMSCRexe
 			{
 				ConfigSetting.LoadConfig();
 
-				string tempPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+				string appPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
 				string appName = System.Reflection.Assembly.GetExecutingAssembly().Location;
 
-				appName = appName.Replace(tempPath + Path.DirectorySeparatorChar, "");
+				appName = appName.Replace(appPath + Path.DirectorySeparatorChar, "");
 				
 				// Remove .exe
 				if (appName.ToLower().Substring(appName.Length - 4).Equals(".exe"))
@@ -30,88 +30,88 @@ namespace VipMSCRexe
 					appName = appName.Substring(0, appName.Length - 4);
 				}
 
-				string MSCScriptPath = "MortScript.exe";		//  Find in Program Files 
-				string scriptpath = appName + ".mscr";		// Find in same path
-				string tscript = "";		// Find Script location
+				string mortScriptName = "MortScript.exe";		//  Find in Program Files 
+				string scriptName = appName + ".mscr";		// Find in same path
+				string mortScriptPath = "";		// Find Script location
 				string foundScript = "";		// Found script location
 				string tmpfile = "";		// Temp file saving command to run.
-				char sep = Convert.ToChar(34);
+				char quote = Convert.ToChar(34);
 
 
-				tscript = ConfigSetting.getValue("MortScriptPath");
-				if (tscript == null)
+				mortScriptPath = ConfigSetting.getValue("MortScriptPath");
+				if (mortScriptPath == null)
 				{
-					tscript = "";
+					mortScriptPath = "";
 				}
-				else if (File.Exists(tscript) == false)
+				else if (File.Exists(mortScriptPath) == false)
 				{
-					tscript = "";
+					mortScriptPath = "";
 				}
-				else if (tscript.IndexOf(MSCScriptPath, StringComparison.OrdinalIgnoreCase) <= 0)
+				else if (mortScriptPath.IndexOf(mortScriptName, StringComparison.OrdinalIgnoreCase) <= 0)
 				{
-					tscript = "";
-				}
-
-				if (tscript.Length <= 0)
-				{
-					tscript = processDir(tempPath, MSCScriptPath);
+					mortScriptPath = "";
 				}
 
-				if (tscript.Length <= 0)
+				if (mortScriptPath.Length <= 0)
 				{
-					tscript = processDir("\\Storage Card\\Program Files", MSCScriptPath);
+					mortScriptPath = processDir(appPath, mortScriptName);
 				}
 
-				if (tscript.Length <= 0)
+				if (mortScriptPath.Length <= 0)
 				{
-					tscript = processDir("\\Program Files", MSCScriptPath);
+					mortScriptPath = processDir("\\Storage Card\\Program Files", mortScriptName);
 				}
 
-				if (tscript.Length <= 0)
+				if (mortScriptPath.Length <= 0)
 				{
-					tscript = processDir(Directory.GetDirectoryRoot(tempPath), MSCScriptPath);
+					mortScriptPath = processDir("\\Program Files", mortScriptName);
 				}
 
-				if (tscript.Length <= 0)
+				if (mortScriptPath.Length <= 0)
 				{
-					throw new Exception("Can not find " + MSCScriptPath);
+					mortScriptPath = processDir(Directory.GetDirectoryRoot(appPath), mortScriptName);
+				}
+
+				if (mortScriptPath.Length <= 0)
+				{
+					throw new Exception("Can not find " + mortScriptName);
 				}
 
 				if (ConfigSetting.getValue("MortScriptPath") != null)
 				{
-					if (!ConfigSetting.getValue("MortScriptPath").Equals(tscript))
+					if (!ConfigSetting.getValue("MortScriptPath").Equals(mortScriptPath))
 					{
-						ConfigSetting.setValue("MortScriptPath", tscript);
+						ConfigSetting.setValue("MortScriptPath", mortScriptPath);
 					}
 				}
 				else
 				{
-					ConfigSetting.setValue("MortScriptPath", tscript);
+					ConfigSetting.setValue("MortScriptPath", mortScriptPath);
 				}
 
 				if (foundScript.Length <= 0)
 				{
-					foundScript = processDir(tempPath, scriptpath);
+					foundScript = processDir(appPath, scriptName);
 				}
 
 				if (foundScript.Length <= 0)
 				{
-					foundScript = processDir("\\Storage Card\\Program Files", scriptpath);
+					foundScript = processDir("\\Storage Card\\Program Files", scriptName);
 				}
 
 				if (foundScript.Length <= 0)
 				{
-					foundScript = processDir("\\Program Files", scriptpath);
+					foundScript = processDir("\\Program Files", scriptName);
 				}
 
 				if (foundScript.Length <= 0)
 				{
-					foundScript = processDir(Directory.GetDirectoryRoot(tempPath), scriptpath);
+					foundScript = processDir(Directory.GetDirectoryRoot(appPath), scriptName);
 				}
 
 				if (foundScript.Length <= 0)
 				{
-					throw new Exception("Can not find " + scriptpath);
+					throw new Exception("Can not find " + scriptName);
 				}
 
 				ConfigSetting.setValue("LastScriptRun", foundScript);
@@ -122,24 +122,24 @@ namespace VipMSCRexe
 					File.Delete(tmpfile);
 				}
 
-				tmpfile = tmpfile.Replace(".tmp", "") + scriptpath;
+				tmpfile = tmpfile.Replace(".tmp", "") + scriptName;
 
-				StreamWriter test = File.CreateText(tmpfile);
-				test.Write("CallScript(");
-				test.Write(ScriptString(foundScript) + ", ");
+				StreamWriter writer = File.CreateText(tmpfile);
+				writer.Write("CallScript(");
+				writer.Write(ScriptString(foundScript) + ", ");
 
 				foreach (string arg in args)
 				{
-					test.Write(ScriptString(arg) + ", ");
+					writer.Write(ScriptString(arg) + ", ");
 				}
 
-				test.Write(sep + "" + sep);
+				writer.Write(quote + "" + quote);
 
-				test.Write(")");
-				test.Flush();
-				test.Close();
+				writer.Write(")");
+				writer.Flush();
+				writer.Close();
 
-				ShellWait(tscript, tmpfile);
+				ShellWait(mortScriptPath, tmpfile);
 				if (File.Exists(tmpfile))
 				{
 					File.Delete(tmpfile);
@@ -187,10 +187,10 @@ namespace VipMSCRexe
 
 		private static string ConvertString(string valueIn)
 		{
-			char sep = Convert.ToChar('"');
+			char quote = Convert.ToChar('"');
 			if (valueIn.IndexOf(' ') > 0)
 			{
-				return sep + valueIn + sep;
+				return quote + valueIn + quote;
 			}
 
 			return valueIn;
