@@ -35,7 +35,7 @@ namespace VipMSCRexe
 				string mortScriptPath = "";		// Find Script location
 				string foundScript = "";		// Found script location
 				string tmpfile = "";		// Temp file saving command to run.
-				char quote = Convert.ToChar(34);
+				char quote = '"';
 
 
 				mortScriptPath = ConfigSetting.getValue("MortScriptPath");
@@ -161,7 +161,7 @@ namespace VipMSCRexe
 			Process shell;
 			try
 			{
-				shell = Process.Start(app, Convert.ToChar('"') + args + Convert.ToChar('"'));
+				shell = Process.Start(app, '"' + args + '"');
 				shell.WaitForExit();
 			}
 			catch (Exception ex)
@@ -187,7 +187,7 @@ namespace VipMSCRexe
 
 		private static string ConvertString(string valueIn)
 		{
-			char quote = Convert.ToChar('"');
+			char quote = '"';
 			if (valueIn.IndexOf(' ') > 0)
 			{
 				return quote + valueIn + quote;
