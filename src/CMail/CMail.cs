@@ -8,7 +8,7 @@ namespace CMail
     {
         static void Main(string[] args)
         {
-            Parser i = new Parser(args);
+            Parser parser = new Parser(args);
           
        
             
